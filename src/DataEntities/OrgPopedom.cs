@@ -1,0 +1,19 @@
+using System.Data.Linq.Mapping;
+
+namespace RenneDor.Dornevik.DataEntities
+{
+    [Table(Name = "OrgPopedom")]
+    public class OrgPopedom
+    {
+        [Column(IsPrimaryKey = true, IsDbGenerated = true)]
+        public int ID { get; set; }
+        [Column]
+        public int UserId { get; set; }
+        [Column]
+        public int OrgId { get; set; }
+        [Column]
+        public int Category { get; set; }
+        [Column]
+        public int Access { get; set; }
+    }
+}
