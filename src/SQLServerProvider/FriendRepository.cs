@@ -48,9 +48,8 @@ namespace RenneDor.Dornevik.SQLServerProvider
                 }
                 else
                 {
-                    // The keyword is matched against the owning user's TrueName, not the friend's,
-                    // so with a keyword every row matches or none does.
-                    return db.GetTable<Friendship>().Where(p => p.UserId == userID && p.User.TrueName.Contains(kw)).ToList();
+                    // The keyword is matched against the friend's TrueName.
+                    return db.GetTable<Friendship>().Where(p => p.UserId == userID && p.FriendUser.TrueName.Contains(kw)).ToList();
                 }
             }
         }
