@@ -340,12 +340,10 @@ namespace RenneDor.Dornevik.SQLServerProvider
         {
             using (var db = new RepositoryContext())
             {
-                // The org is loaded and submitted with no field changed, so orgLogo is not stored
-                // here.
                 var org = (from u in db.GetTable<Org>()
                            where u.ID == ID
                            select u).First();
-
+                org.Logo = orgLogo;
                 db.SubmitChanges();
             }
         }
@@ -925,8 +923,8 @@ namespace RenneDor.Dornevik.SQLServerProvider
         {
             using (var db = new RepositoryContext())
             {
-                // Every OrgPopedom row is returned, with no filter on OrgId.
                 var orgp = from orgpd in db.GetTable<OrgPopedom>()
+                           where orgpd.OrgId == OrgId
                            select orgpd;
                 return orgp.ToList();
             }
