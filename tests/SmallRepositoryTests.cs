@@ -14,7 +14,8 @@ namespace RenneDor.Dornevik.Tests
             var repository = new SharedRepository();
             Shared share = repository.AddShared(2, "Bob", 1, "Ann", 9, 1, "title", "text", Day(3, 1));
 
-            Assert.Equal(("title", "Ann", 2), (repository.GetSharedInfo(share.ID).Title, repository.GetSharedInfo(share.ID).FirstUserName, repository.GetSharedInfo(share.ID).FromUserId));
+            Shared stored = repository.GetSharedInfo(share.ID);
+            Assert.Equal(("title", "Ann", 2), (stored.Title, stored.FirstUserName, stored.FromUserId));
             Assert.True(repository.DeleteShared(share.ID));
             Assert.Null(repository.GetSharedInfo(share.ID));
             Assert.False(repository.DeleteShared(share.ID));
