@@ -78,11 +78,13 @@ namespace RenneDor.Dornevik.Tests
         }
 
         [Fact]
-        public void Approve_GetMessagesInfo_IsTheUsersOnlyRow_OrNull()
+        public void Approve_GetMessagesInfo_IsAMessageToTheUser_OrNull()
         {
             Approve only = Send(2, 1, 1, 1);
 
             Assert.Equal(only.ID, approves.GetMessagesInfo(1).ID);
+            Send(3, 1, 4, 2);
+            Assert.Equal(1, approves.GetMessagesInfo(1).ToUserID);
             Assert.Null(approves.GetMessagesInfo(2));
         }
 

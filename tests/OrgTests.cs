@@ -35,6 +35,12 @@ namespace RenneDor.Dornevik.Tests
             Org info = orgs.GetOrgInfo(org.ID);
             Assert.Equal(("Warcraft", "North"), (info.OrgGameMaps.Single().Game.Name, info.OrgServerMap.Server.Name));
 
+            Org bare = Create("Lancers");
+            Org twoGames = Create("Watch");
+            orgs.AddGame(twoGames.ID, 1);
+            orgs.AddGame(twoGames.ID, 1);
+            orgs.DeleteOrg(bare.ID);
+            orgs.DeleteOrg(twoGames.ID);
             orgs.DeleteOrg(org.ID);
             Assert.True(Rows<Org>().Length + Rows<UserOrgMap>().Length + Rows<OrgGameMap>().Length + Rows<OrgServerMap>().Length == 0);
         }
@@ -121,6 +127,9 @@ namespace RenneDor.Dornevik.Tests
 
             Assert.True(orgs.IsOrgInGame(added.ID, 1));
             Assert.False(orgs.IsOrgInGame(added.ID, 2));
+            orgs.AddGame(added.ID, 2);
+            Assert.Contains(orgs.GetGame(added.ID), new[] { "Warcraft", "Diablo" });
+            Assert.Equal((null, null), (orgs.GetGame(Create("Watch").ID), orgs.GetServer(added.ID)));
             Assert.Equal(new[] { "North" }, orgs.GetServersByOrgID(mapped.ID).Select(s => s.Name));
             orgs.UpdateOrgGameMap(mapped.ID, 2);
             orgs.UpdateOrgServerMap(mapped.ID, 2);
@@ -140,6 +149,7 @@ namespace RenneDor.Dornevik.Tests
             Assert.Equal(new[] { "Knights", "Lancers" }, orgs.GetJoinedOrgs(1, Load.All, 0, 10).Select(m => m.Org.Name));
             Assert.Equal(new[] { "Lancers" }, orgs.GetJoinedOrgs(1, Load.All, 1, 10).Select(m => m.Org.Name));
             Assert.Equal(2, orgs.GetOrgsCountByUserId(1));
+            Assert.Equal(orgs.GetOrgId(1), orgs.GetOrgByUserID(1).ID);
             Assert.Equal(new[] { first.ID, second.ID, others.ID }, orgs.GetOrgs(1).Select(m => m.OrgId));
             Assert.Equal(new[] { others.ID }, orgs.GetOrgsByOwner(2, 0, 10).Select(o => o.ID));
             Assert.Equal(2, orgs.GetOrgsCountByOwner(1));
@@ -158,6 +168,7 @@ namespace RenneDor.Dornevik.Tests
             orgs.InsertUserOrgMap(2, knights.ID, 1, 2);
 
             Assert.Equal(new[] { watch.ID, knights.ID }, orgs.GetOrgsByName("igh", 0, 10).Select(o => o.ID));
+            Assert.Equal(new[] { watch.ID }, orgs.GetOrgsByName("igh", 0, 1).Select(o => o.ID));
             Assert.Equal((2, 3, 3), (orgs.GetOrgsCountByName("igh"), orgs.GetOrgsCountByName(""), orgs.GetAllOrgsCount()));
             Assert.Equal(new[] { knights.ID, northmen.ID }, orgs.GetOrgsByServerId(1, 10).Select(o => o.ID));
             Assert.Equal("Warcraft", orgs.GetOrgsByServerId(1, 1).Single().OrgGameMaps.Single().Game.Name);

@@ -180,10 +180,13 @@ namespace RenneDor.Dornevik.SQLServerProvider
                             select m;
 
                 // SingleOrDefault throws if more than one row shares the ID, and returns null if
-                // none does.
+                // none does; then nothing changes.
                 var message = query.SingleOrDefault();
-                message.IsNew = isNew;
-                db.SubmitChanges();
+                if (message != null)
+                {
+                    message.IsNew = isNew;
+                    db.SubmitChanges();
+                }
 
             }
         }
@@ -201,9 +204,13 @@ namespace RenneDor.Dornevik.SQLServerProvider
 
                 var message = query.SingleOrDefault();
 
-                // A single DELETE is issued on submit, keyed by the row just loaded.
-                db.GetTable<Approve>().DeleteOnSubmit(message);
-                db.SubmitChanges();
+                // A single DELETE is issued on submit, keyed by the row just loaded; an unknown id
+                // deletes nothing.
+                if (message != null)
+                {
+                    db.GetTable<Approve>().DeleteOnSubmit(message);
+                    db.SubmitChanges();
+                }
             }
         }
 
@@ -248,8 +255,11 @@ namespace RenneDor.Dornevik.SQLServerProvider
                 // The same single-row rule applies as in ChangeStatus. Only Operate is written
                 // back.
                 var approve = query.SingleOrDefault();
-                approve.Operate = operate;
-                db.SubmitChanges();
+                if (approve != null)
+                {
+                    approve.Operate = operate;
+                    db.SubmitChanges();
+                }
             }
         }
         #endregion
@@ -266,9 +276,8 @@ namespace RenneDor.Dornevik.SQLServerProvider
                 var query = from m in db.GetTable<Approve>()
                             where m.ToUserID == userid
                             select m;
-                // This throws InvalidOperationException if the user has more than one row and
-                // returns null if there are none.
-                return query.SingleOrDefault();
+                // This returns the first row found for the user, or null if there are none.
+                return query.FirstOrDefault();
             }
         }
 

@@ -48,14 +48,15 @@ namespace RenneDor.Dornevik.SQLServerProvider
             using (RepositoryContext resource = new RepositoryContext())
             {
                 // SingleOrDefault throws if the user has two rows for one category; with none, pd
-                // is null and the next line throws instead of returning false.
+                // is null and the method returns false.
                 IndividualPopedom pd = (from f in resource.GetTable<IndividualPopedom>().Where(f => (f.UserId == userid && f.Category == Category))
                           select f).SingleOrDefault();
-                pd.Access = Access;
-                resource.SubmitChanges();
-                // Only reached when the save succeeded, so the method never returns false;
-                // failures surface as exceptions.
-                result = true;
+                if (pd != null)
+                {
+                    pd.Access = Access;
+                    resource.SubmitChanges();
+                    result = true;
+                }
             }
 
             return result;

@@ -107,12 +107,11 @@ namespace RenneDor.Dornevik.SQLServerProvider
         {
             using (var db = new RepositoryContext())
             {
-                // SingleOrDefault throws if the org has more than one OrgServerMap row. Only one
-                // server link per org is expected.
+                // Every OrgServerMap row of the org is deleted; an org may have none.
                 var data = (from item in db.GetTable<OrgServerMap>()
                             where item.OrgId == orgID
-                            select item).SingleOrDefault();
-                db.GetTable<OrgServerMap>().DeleteOnSubmit(data);
+                            select item).ToList();
+                db.GetTable<OrgServerMap>().DeleteAllOnSubmit(data);
                 db.SubmitChanges();
             }
         }
@@ -124,11 +123,12 @@ namespace RenneDor.Dornevik.SQLServerProvider
         {
             using (var db = new RepositoryContext())
             {
-                // SingleOrDefault allows at most one OrgGameMap row for the org.
+                // Every OrgGameMap row of the org is deleted, none or several (AddGame adds one
+                // per call).
                 var data = (from item in db.GetTable<OrgGameMap>()
                             where item.OrgId == orgID
-                            select item).SingleOrDefault();
-                db.GetTable<OrgGameMap>().DeleteOnSubmit(data);
+                            select item).ToList();
+                db.GetTable<OrgGameMap>().DeleteAllOnSubmit(data);
                 db.SubmitChanges();
             }
         }
@@ -578,9 +578,9 @@ namespace RenneDor.Dornevik.SQLServerProvider
                 var orgQuery = db.GetTable<Org>().AsQueryable();
                 // An empty or null name adds no filter, so all orgs are paged.
                 orgQuery = FindByName(name, orgQuery);
-                orgQuery = orgQuery.Skip(startIndex).Take(count);
-                // The ordering is added after Skip and Take in the expression.
+                // The ordering is added before Skip and Take, so pages follow it.
                 orgQuery = DoSorting(orgQuery);
+                orgQuery = orgQuery.Skip(startIndex).Take(count);
                 return orgQuery.ToList();
             }
         }
@@ -1153,8 +1153,8 @@ namespace RenneDor.Dornevik.SQLServerProvider
                 var game = (from f in db.GetTable<OrgGameMap>()
                             from g in db.GetTable<Game>()
                             where f.OrgId == orgId && g.ID == f.GameId
-                            select g).SingleOrDefault();
-                return game.Name;
+                            select g).FirstOrDefault();
+                return game?.Name;
             }
         }
         /// <summary>
@@ -1169,8 +1169,8 @@ namespace RenneDor.Dornevik.SQLServerProvider
                 var server = (from f in db.GetTable<OrgServerMap>()
                               from s in db.GetTable<Server>()
                               where f.OrgId == orgId && s.ID == f.ServerId
-                              select s).SingleOrDefault();
-                return server.Name;
+                              select s).FirstOrDefault();
+                return server?.Name;
             }
         }
         /// <summary>
@@ -1223,10 +1223,10 @@ namespace RenneDor.Dornevik.SQLServerProvider
         {
             using (var db = new RepositoryContext())
             {
-                // The rows are loaded first. SingleOrDefault then throws if the user is linked to
-                // more than one org, and returns null if there are none.
+                // The rows are loaded first. Like GetOrgId, this returns the first org found for
+                // the user, and null if there are none.
                 var query = db.GetTable<UserOrgMap>().Where(g => g.UserId == userID).Select(g => g.Org);
-                return query.ToList().SingleOrDefault();
+                return query.ToList().FirstOrDefault();
             }
         }
         /// <summary>
